@@ -39,7 +39,7 @@ public class ClockInButtonScript : FactoryButtonScript
 
             gameObject.GetComponentInChildren<Animation>().Play("ButtonPusher|PushTheButton");
 
-            Debug.Log("Clocking Out ...");
+            Debug.Log("Clocking In ...");
 
             // And play the sound and do the visual show of pushing the button
             gameObject.GetComponent<AudioSource>().Play();

@@ -138,8 +138,7 @@ public class FactoryManagerScript : MonoBehaviour
 
         Debug.Log("Shipment Scores:");
         int shipCount = 1;
-        // Iterating as int truncates each stored float, so 77.8 is logged as 77.
-        foreach(int shipmentScore in shipmentScores)
+        foreach(float shipmentScore in shipmentScores)
         {
             Debug.Log("Shipment #" + shipCount + ": " + shipmentScore);
             shipCount++;

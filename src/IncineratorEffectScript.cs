@@ -35,9 +35,7 @@ public class IncineratorEffectScript : MonoBehaviour {
 		}
 		
 		for (int i = 0; i < lightCounters.Length; i++){
-			// The first light countdown is drawn from the intensity range, 1.5 to 3 seconds, so
-			// lights hold still at first while later waits are 0.05 to 0.1 seconds.
-			lightCounters[i] = Random.Range(minIntensity,maxIntensity);
+			lightCounters[i] = Random.Range(minChangeTime,maxChangeTime);
 		}
 	}
 	
