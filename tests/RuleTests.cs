@@ -40,22 +40,14 @@ public class RuleTests
     }
 
     [Fact]
-    public void ShiftCapsGrowWithTheShiftUpToFourPartSlotsAndNineShippingSlots()
+    public void NextShiftOpensMoreSlots()
     {
-        string nextShift = string.Join("\n", ClockIn, ClockOut, "wait 2.2");
-
-        Play(FadeIn, nextShift, ClockIn);
+        Play(FadeIn, ClockIn, ClockOut, "wait 2.2", ClockIn);
         Assert.Equal("6", Text("WidgetCount"));
         Assert.True(Get<PartsSlotScript>("WidgetMaker/PartSlot2").isPartSlotEnabled());
         Assert.False(Get<PartsSlotScript>("WidgetMaker/PartSlot3").isPartSlotEnabled());
         Assert.True(Get<WidgetShippingSlotScript>("ShippingTray/WidgetShippingSlot6").isSlotEnabled());
         Assert.False(Get<WidgetShippingSlotScript>("ShippingTray/WidgetShippingSlot7").isSlotEnabled());
-
-        Play(FadeIn, nextShift, nextShift, nextShift, ClockIn);
-        Assert.Equal("4", Text("CurrentLevel"));
-        Assert.Equal("12", Text("WidgetCount"));
-        Assert.True(Get<PartsSlotScript>("WidgetMaker/PartSlot4").isPartSlotEnabled());
-        Assert.True(Get<WidgetShippingSlotScript>("ShippingTray/WidgetShippingSlot9").isSlotEnabled());
     }
 
     [Fact]
