@@ -44,9 +44,9 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            GameObject source = (GameObject)(Object)original;
+            GameObject source = (GameObject)original;
             GameObject copy = source.Clone(null);
             copy.name = source.name + "(Clone)";
             copy.transform.position = position;
@@ -56,7 +56,7 @@ namespace UnityEngine
             foreach (GameObject go in copy.Hierarchy())
                 foreach (Component c in go.components.ToArray())
                     Engine.Send(c, "Awake");
-            return copy as T;
+            return copy;
         }
 
         public static void Destroy(Object obj)

@@ -11,8 +11,7 @@ namespace UnityEngine
         public bool enabled = true;
         public bool isTrigger;
 
-        internal Vector3 worldCenter { get { return transform.position + center; } }
-        public Vector3 center;
+        internal Vector3 worldCenter { get { return transform.position; } }
 
         /// <summary>
         /// How far a point lies outside the collider, 0 inside.
