@@ -67,7 +67,7 @@ namespace UnityEngine
                 b.started = true;
                 Send(b, "Start");
             }
-            foreach (MonoBehaviour b in behaviours.Where(b => b.enabled && !b.destroyed))
+            foreach (MonoBehaviour b in behaviours.Where(b => b.enabled))
                 Send(b, "Update");
 
             keys.Clear();

@@ -11,8 +11,6 @@ namespace UnityEngine
         public bool enabled = true;
         public bool isTrigger;
 
-        internal Vector3 worldCenter { get { return transform.position; } }
-
         /// <summary>
         /// How far a point lies outside the collider, 0 inside.
         /// </summary>
@@ -26,12 +24,12 @@ namespace UnityEngine
         internal bool Overlaps(Collider other)
         {
             if (other is SphereCollider sphere)
-                return DistanceTo(sphere.worldCenter) <= sphere.radius;
+                return DistanceTo(sphere.transform.position) <= sphere.radius;
             if (this is SphereCollider own)
-                return other.DistanceTo(own.worldCenter) <= own.radius;
+                return other.DistanceTo(own.transform.position) <= own.radius;
             BoxCollider a = (BoxCollider)this, b = (BoxCollider)other;
             for (int i = 0; i < 3; i++)
-                if (Mathf.Abs(a.worldCenter[i] - b.worldCenter[i]) > (a.size[i] + b.size[i]) / 2f)
+                if (Mathf.Abs(a.transform.position[i] - b.transform.position[i]) > (a.size[i] + b.size[i]) / 2f)
                     return false;
             return true;
         }
@@ -45,7 +43,7 @@ namespace UnityEngine
         {
             Vector3 outside = Vector3.zero;
             for (int i = 0; i < 3; i++)
-                outside[i] = Math.Max(Mathf.Abs(point[i] - worldCenter[i]) - size[i] / 2f, 0f);
+                outside[i] = Math.Max(Mathf.Abs(point[i] - transform.position[i]) - size[i] / 2f, 0f);
             return outside.magnitude;
         }
 
@@ -54,8 +52,8 @@ namespace UnityEngine
             float near = float.NegativeInfinity, far = float.PositiveInfinity;
             for (int i = 0; i < 3; i++)
             {
-                float low = worldCenter[i] - size[i] / 2f - ray.origin[i];
-                float high = worldCenter[i] + size[i] / 2f - ray.origin[i];
+                float low = transform.position[i] - size[i] / 2f - ray.origin[i];
+                float high = transform.position[i] + size[i] / 2f - ray.origin[i];
                 if (ray.direction[i] == 0f)
                 {
                     if (low > 0f || high < 0f)
@@ -76,12 +74,12 @@ namespace UnityEngine
 
         internal override float DistanceTo(Vector3 point)
         {
-            return Math.Max(Vector3.Distance(point, worldCenter) - radius, 0f);
+            return Math.Max(Vector3.Distance(point, transform.position) - radius, 0f);
         }
 
         internal override float Hit(Ray ray)
         {
-            Vector3 offset = ray.origin - worldCenter;
+            Vector3 offset = ray.origin - transform.position;
             float b = Vector3.Dot(offset, ray.direction);
             float discriminant = b * b - Vector3.Dot(offset, offset) + radius * radius;
             float t = discriminant < 0f ? -1f : -b - (float)Math.Sqrt(discriminant);
