@@ -49,8 +49,8 @@ public class LevelFaderScript : MonoBehaviour {
 			fadeImage.GetComponent<Image>().material.color = fadeColor;
 			
 			// Alpha stops within 0.05 of the target, so a one-second fade ends after about 0.95
-			// seconds, then snaps exact.
-			if (Mathf.Abs(fadeColor.a - targetAlpha) < fadeCloseEnough){
+			// seconds, or once the fade time has passed, then snaps exact.
+			if (Mathf.Abs(fadeColor.a - targetAlpha) < fadeCloseEnough || percentage >= 1f){
 				fadeColor.a = targetAlpha;
 				fadeImage.GetComponent<Image>().material.color = fadeColor;
 				fading = false;
