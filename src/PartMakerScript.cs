@@ -145,8 +145,8 @@ public class PartMakerScript : MonoBehaviour {
 	public void turnOnMachine()
 	{
 		machinePoweredOn = true;
-		// Restarts the cycle from the level check, so a part in progress starts its countdown
-		// again.
+		// Restarts the cycle from the level check, so a part cut off by powering off starts its
+		// countdown again.
 		currentState = ePartMakerState.CHECK_MATERIAL_LEVEL;
 		gameObject.GetComponent<AudioSource>().clip = turnMachineOn;
 		gameObject.GetComponent<AudioSource>().Play();
@@ -155,6 +155,7 @@ public class PartMakerScript : MonoBehaviour {
 	public void turnOffMachine()
 	{
 		machinePoweredOn = false;
+		currentState = ePartMakerState.CHECK_MATERIAL_LEVEL;
 		loadMaterialAlarm.GetComponent<PartMachineLoadMaterialAlarm>().turnAlarmOff();
 	}
 	
@@ -164,7 +165,10 @@ public class PartMakerScript : MonoBehaviour {
 		// Adds a full load whatever is left, so parts remaining can reach 11 when a load goes in
 		// at 8.
 		partsRemainingFromCurrentRawMaterial += partsPerRawMaterialUnit;
-		currentState = ePartMakerState.CHECK_MATERIAL_LEVEL;		
+		if(currentState != ePartMakerState.MAKING_PART)
+		{
+			currentState = ePartMakerState.CHECK_MATERIAL_LEVEL;
+		}
 	}
 	
 	public int getMaxRawMaterialCapacity()

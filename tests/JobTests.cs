@@ -23,6 +23,11 @@ public class JobTests
         Assert.Contains("ShiftTimeValue: 00:00:02", lines[locked..]);
         Assert.Equal("[label] Clock in to start the shift", lines.Last());
         Assert.Equal("Black", Get<Image>("LevelFadeImage").overrideSprite.name);
+
+        // A hitch past the fade's end still finishes it.
+        Play();
+        Engine.RunFrame(1.2f);
+        Assert.False(Get<Image>("LevelFadeImage").enabled);
     }
 
     [Fact]
@@ -118,6 +123,9 @@ public class JobTests
         Play(FadeIn, MakePart1, "wait 8");
         Assert.Equal(2, Count("Part1(Clone)"));
         Assert.True(IsAt(Get<PartScript>("Part1(Clone)"), "PartMaker1/PartSpawnLocation"));
+
+        Play(FadeIn, MakePart1.Replace("wait 8.2", "wait 2"), "goto PartMaker1/PowerButton", "key E", "wait 8");
+        Assert.Equal(0, Count("Part1(Clone)"));
     }
 
     [Fact]
