@@ -198,7 +198,7 @@ public class FactoryManagerScript : MonoBehaviour
     public void resetScoreForNewGame()
     {
         totalShippedWidgets = 0;
-        // The partial shipment count is not cleared here either.
+        partialShipmentsMade = 0;
         shipmentScores = new List<float>();
 
         GameObject scoreboard = GameObject.Find("Scoreboard");
