@@ -231,15 +231,15 @@ public class WorkerScript : MonoBehaviour
 				}
 				else if (currentlyHeldObject.GetComponent<PartScript>())
 				{
-					activateReticle("You cannot ship loose parts.");
+					activateReticle("Parts go into the part slots, not the parts making machines.");
 				}
 				else if (currentlyHeldObject.GetComponent<WidgetScript>())
 				{
-					activateReticle("Put Widget into shipping slot");
+					activateReticle("Widgets go to shipping, not into the parts making machines.");
 				}
 				else if (currentlyHeldObject.GetComponent<GarbageScript>())
 				{
-					activateReticle("Put Widget into shipping slot");
+					activateReticle("Garbage needs to be incinerated. It can't go into the parts making machines.");
 				}
 			}
 			else
