@@ -56,8 +56,8 @@ public class GarbageAlarm : MonoBehaviour {
 				}
 				
 				//if garbage not full stop alarm
-				GarbageDetectorScript garbageScript = GameObject.Find("GarbageDetector").GetComponent<GarbageDetectorScript>();
-				if (!garbageScript.garbageFull()){
+				GarbageDetectorScript garbageDetector = GameObject.Find("GarbageDetector").GetComponent<GarbageDetectorScript>();
+				if (!garbageDetector.garbageFull()){
 					turnAlarmOff();
 				}
 			}

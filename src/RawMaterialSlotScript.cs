@@ -58,7 +58,7 @@ public class RawMaterialSlotScript : MonoBehaviour {
 		return result;
 	}
 	
-	public void removeWidget()
+	public void removeMaterial()
 	{
 		if(hasMaterial)
 		{

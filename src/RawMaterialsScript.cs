@@ -35,7 +35,7 @@ public class RawMaterialsScript : MonoBehaviour {
 		if(beingEaten)
 		{
 		
-			// Fade the entire widget out before despawning it
+			// Fade the entire raw material out before despawning it
 		
 			foreach ( Renderer child in rc )
 			{

@@ -18,9 +18,9 @@ public class WidgetShippingSlotScript : MonoBehaviour
 	
 
 	/// <summary>
-	/// Refused when the slot is full, busy or disabled; partNumber does not affect the result.
+	/// Refused when the slot is full, busy or disabled; widgetNumber does not affect the result.
 	/// </summary>
-	public bool takeWidget(int partNumber)
+	public bool takeWidget(int widgetNumber)
 	{
 		bool succeeded = false;
 		
