@@ -19,8 +19,8 @@ public class GarbageAlarm : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		//get references
-		var list = gameObject.GetComponentsInChildren<Transform>();
-		foreach (var t in list){
+		var children = gameObject.GetComponentsInChildren<Transform>();
+		foreach (var t in children){
 			// Children are matched by exact name; if either is missing, turnAlarmOn and
 			// turnAlarmOff will throw.
 			if (t.name == "alarmLightMesh"){

@@ -31,11 +31,11 @@ public class GarbageChuteScript : MonoBehaviour {
 
 	public void spawnGarbage(){
 		// Uses the spawn point's rotation so the impulse along forward points out of the chute.
-		GameObject temp = Instantiate(garbageObject, garbageSpawnLocation.transform.position, garbageSpawnLocation.transform.rotation) as GameObject;
+		GameObject garbage = Instantiate(garbageObject, garbageSpawnLocation.transform.position, garbageSpawnLocation.transform.rotation) as GameObject;
 		
 		//eject
-		temp.GetComponent<Rigidbody>().AddForce(temp.transform.forward * garbageEjectionForceImpulse, ForceMode.Impulse);
+		garbage.GetComponent<Rigidbody>().AddForce(garbage.transform.forward * garbageEjectionForceImpulse, ForceMode.Impulse);
 		// Each axis gets up to 0.1 of spin impulse either way, so pieces tumble differently.
-		temp.GetComponent<Rigidbody>().AddTorque(new Vector3(Random.Range(-0.1f,0.1f),Random.Range(-0.1f,0.1f),Random.Range(-0.1f,0.1f)), ForceMode.Impulse);
+		garbage.GetComponent<Rigidbody>().AddTorque(new Vector3(Random.Range(-0.1f,0.1f),Random.Range(-0.1f,0.1f),Random.Range(-0.1f,0.1f)), ForceMode.Impulse);
 	}
 }

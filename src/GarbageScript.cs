@@ -9,19 +9,19 @@ public class GarbageScript : MonoBehaviour {
 	float burnCountdown = 2f;
 	Color burntColor = Color.black;
 	
-	Renderer[] rc;
+	Renderer[] renderers;
 
 	public string garbageName = "DEFAULT GARBAGE NAME";
 	
 	
 	void Awake(){
-		rc = GetComponentsInChildren<Renderer>();
+		renderers = GetComponentsInChildren<Renderer>();
 	}
 
 	// Update is called once per frame
 	void Update () {
 		if (nowBurning){
-			foreach (Renderer r in rc){
+			foreach (Renderer r in renderers){
 				// Moving 5% of the remaining gap per frame makes the darkening speed depend on
 				// frame rate.
 				r.material.color = Color.Lerp(r.material.color, burntColor, 0.05f);

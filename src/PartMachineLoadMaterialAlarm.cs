@@ -19,8 +19,8 @@ public class PartMachineLoadMaterialAlarm : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		//get references
-		var list = gameObject.GetComponentsInChildren<Transform>();
-		foreach (var t in list){
+		var children = gameObject.GetComponentsInChildren<Transform>();
+		foreach (var t in children){
 			// Matches children by exact name; a missing one makes turnAlarmOn and turnAlarmOff
 			// throw.
 			if (t.name == "alarmLightMesh"){

@@ -14,7 +14,7 @@ public class RawMaterialsScript : MonoBehaviour {
 	
 	Color eatenColor						= Color.white;
 	
-	Renderer[] rc;
+	Renderer[] renderers;
 	
 	float eatTime							= 0.1f;
 	
@@ -22,7 +22,7 @@ public class RawMaterialsScript : MonoBehaviour {
 	{
 		// The fade target is white at 10% alpha.
 		eatenColor.a = 0.1f;
-		rc = gameObject.GetComponentsInChildren<Renderer>();		
+		renderers = gameObject.GetComponentsInChildren<Renderer>();		
 	}
 
 	// Use this for initialization
@@ -37,7 +37,7 @@ public class RawMaterialsScript : MonoBehaviour {
 		
 			// Fade the entire raw material out before despawning it
 		
-			foreach ( Renderer child in rc )
+			foreach ( Renderer child in renderers )
 			{
         		// Moving 10% of the way each frame is tied to frame rate, so over the 0.1 second
         		// eat time the fade may not finish.
