@@ -46,8 +46,7 @@ public class IncineratorEffectScript : MonoBehaviour {
 			flameCounters[i] -= Time.deltaTime;
 			if (flameCounters[i] <= 0){
 				// Each axis is drawn separately, so flames stretch unevenly between 0.1 and 0.2.
-				Vector3 t = new Vector3(Random.Range(minScale,maxScale),Random.Range(minScale,maxScale),Random.Range(minScale,maxScale));
-				flames[i].transform.localScale = t;
+				flames[i].transform.localScale = new Vector3(Random.Range(minScale,maxScale),Random.Range(minScale,maxScale),Random.Range(minScale,maxScale));
 				flameCounters[i] = Random.Range(minChangeTime,maxChangeTime);
 			}
 		}
