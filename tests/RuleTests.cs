@@ -5,7 +5,7 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// The rules and branches that the jobs rest on.
+/// The rules and branches that the gameplay rests on.
 /// </summary>
 public class RuleTests
 {

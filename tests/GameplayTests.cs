@@ -6,9 +6,9 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// One test for each job of the game, played through the start program.
+/// One test for each thing the player does, played through the start program.
 /// </summary>
-public class JobTests
+public class GameplayTests
 {
     [Fact]
     public void StartFadesInFromBlackThenUnlocksThePlayerAndRunsTheClock()
